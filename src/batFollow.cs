@@ -38,7 +38,7 @@ public class batFollow : MonoBehaviour
         }
 
         if (other.tag == "attack"){
-            hit = true;
+            froze = true;
             Destroy(other.gameObject);
             if(other.GetComponent<flyingAttack>().fire){
                 Destroy(gameObject);

@@ -36,6 +36,7 @@ public class parentCon : MonoBehaviour
             started = GameObject.FindGameObjectWithTag("controller").GetComponent<gameController>().start;
             if (started == true){
                 parent.SetDestination(destination.transform.position);
+            }
         }
             
         distance = Vector3.Distance(transform.position, (destination).transform.position);
@@ -47,7 +48,6 @@ public class parentCon : MonoBehaviour
                 stopped = true;
                 anim.SetBool("walk", false);
             }
-        }
     }
 
     // final convo

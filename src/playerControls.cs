@@ -85,9 +85,7 @@ public class playerControls : MonoBehaviour
             // Multiplying by Time.deltaTime makes speed a rate per second, so at 50 fps each frame
             // moves 10 × 0.02 = 0.2 units.
             controller.Move(move * speed * Time.deltaTime);//this is the function that actually moves the palyer, so we put in whatever movment we like and we put in the speed variable that we set up earlier  and we multiply it my the time it is allowced to run (speed metric) 
-            // move is in world space, so the walk flag follows its world z part, not the key that
-            // was pressed.
-            if (move.z != 0)
+            if (y != 0)
             {
                 anim.SetBool("walk", true);
             }
@@ -201,6 +199,7 @@ public class playerControls : MonoBehaviour
         {
             secondGoal = true;
             Messenger("You found your home");
+            StartCoroutine(gameEnd());
         }
     }
 

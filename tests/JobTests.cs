@@ -49,7 +49,9 @@ public class JobTests
         Assert.True(Flag(player, "walk"));
         Do("axis Vertical 0", "axis Mouse X 1", "wait 0.9", "axis Mouse X 0", "axis Vertical -1", "wait 1");
         AssertNear(new Vector3(-10, 3, 10), player.transform.position);
-        Do("axis Vertical 0", "wait 0.02");
+        Assert.True(Flag(player, "walk"));
+        Do("axis Vertical 0", "axis Horizontal 1", "wait 1");
+        AssertNear(new Vector3(-10, 3, 0), player.transform.position);
         Assert.False(Flag(player, "walk"));
     }
 
@@ -233,6 +235,8 @@ public class JobTests
         Do("wait 3.9");
         Assert.Contains(bat, Tagged("enemy"));
         AssertNear(stopped, bat.transform.position);
+        Do("wait 0.2");
+        Assert.True(Vector3.Distance(stopped, bat.transform.position) > 0.5f);
     }
 
     [Fact]
@@ -259,6 +263,20 @@ public class JobTests
         Do("axis Vertical 1", "wait 7.9", "axis Vertical -1", "wait 12.2", "axis Vertical 0");
         Assert.True(player.secondGoal);
         Assert.Equal("You found your home", player.message.text);
+        var parent = Find<parentCon>();
+        Assert.Equal("I'm so glad you two are safe", parent.text.text);
+        Do("wait 2");
+        Assert.Equal("I was starting to get worried", parent.text.text);
+        Do("wait 2");
+        Assert.Equal("Let's head inside.", parent.text.text);
+        Do("wait 2");
+        Assert.Equal((false, ""), (parent.convoBack.enabled, parent.text.text));
+        Do("wait 3.4");
+        Assert.Equal("forest", SceneManager.GetActiveScene().name);
+        Do("wait 0.2");
+        Assert.Equal("home", SceneManager.GetActiveScene().name);
+        var menu = Find<gameController>();
+        Assert.True(menu.background.enabled && menu.startButton.enabled && !menu.start);
     }
 
     [Fact]
