@@ -22,6 +22,17 @@ public class JobTests
         Assert.True(done());
     }
 
+    // Each line shows for 2 s in the open dialogue box, which then closes.
+    static void Talks(parentCon parent, params string[] lines)
+    {
+        foreach (var line in lines)
+        {
+            Assert.Equal((true, line), (parent.convoBack.enabled, parent.text.text));
+            Do("wait 2");
+        }
+        Assert.Equal((false, ""), (parent.convoBack.enabled, parent.text.text));
+    }
+
     static void AssertNear(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 0.01f, $"{actual}");
 
     [Fact]
@@ -78,13 +89,7 @@ public class JobTests
         Assert.True(Flag(parent, "walk"));
         Do("wait 1", "axis Vertical 1", "wait 2", "axis Vertical 0");
         Assert.False(Flag(parent, "walk"));
-        Assert.Equal((true, "Please look after your brother."), (parent.convoBack.enabled, parent.text.text));
-        Do("wait 2");
-        Assert.Equal("You know he likes to wander.", parent.text.text);
-        Do("wait 2");
-        Assert.Equal("I'm counting on you.", parent.text.text);
-        Do("wait 2");
-        Assert.Equal((false, ""), (parent.convoBack.enabled, parent.text.text));
+        Talks(parent, "Please look after your brother.", "You know he likes to wander.", "I'm counting on you.");
     }
 
     [Fact]
@@ -263,14 +268,7 @@ public class JobTests
         Do("axis Vertical 1", "wait 7.9", "axis Vertical -1", "wait 12.2", "axis Vertical 0");
         Assert.True(player.secondGoal);
         Assert.Equal("You found your home", player.message.text);
-        var parent = Find<parentCon>();
-        Assert.Equal("I'm so glad you two are safe", parent.text.text);
-        Do("wait 2");
-        Assert.Equal("I was starting to get worried", parent.text.text);
-        Do("wait 2");
-        Assert.Equal("Let's head inside.", parent.text.text);
-        Do("wait 2");
-        Assert.Equal((false, ""), (parent.convoBack.enabled, parent.text.text));
+        Talks(Find<parentCon>(), "I'm so glad you two are safe", "I was starting to get worried", "Let's head inside.");
         Do("wait 3.4");
         Assert.Equal("forest", SceneManager.GetActiveScene().name);
         Do("wait 0.2");
