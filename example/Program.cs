@@ -38,7 +38,7 @@ public static class Game
         var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         string last = words.LastOrDefault();
         bool number = float.TryParse(last, NumberStyles.Float, CultureInfo.InvariantCulture, out float value);
-        var menu = GameObject.FindGameObjectWithTag("controller")?.GetComponent<gameController>();
+        var menu = Object.FindObjectOfType<gameController>();
         switch (words.FirstOrDefault())
         {
             case "click" when menu != null && words.Length == 2:
