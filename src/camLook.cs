@@ -24,7 +24,7 @@ public class camLook : MonoBehaviour
         transform.localRotation = Quaternion.Euler(xRotation, 0f, 0f);
         
         if(mouseX!= 0){
-            playerBody.Rotate(Vector3.up * (mouseX + offset.x));
+            playerBody.Rotate(Vector3.up * mouseX);
         }
     }
 }

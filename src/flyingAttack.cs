@@ -38,6 +38,9 @@ public class flyingAttack : MonoBehaviour
         if (targetFound){
             transform.position = Vector3.MoveTowards(transform.position, direction, speed * Time.deltaTime);
         }
+        else{
+            transform.position += direction * speed * Time.deltaTime;
+        }
     }
 
     IEnumerator lifeTimer(){
