@@ -24,7 +24,7 @@ public class parentCon : MonoBehaviour
         started = false;
         parent = GetComponent<NavMeshAgent>();
         anim = GetComponent<Animator>();
-        distance = Vector3.Distance(transform.position, (destination).transform.position);
+        distance = Vector3.Distance(transform.position, destination.transform.position);
         
     }
 
@@ -39,7 +39,7 @@ public class parentCon : MonoBehaviour
             }
         }
             
-        distance = Vector3.Distance(transform.position, (destination).transform.position);
+        distance = Vector3.Distance(transform.position, destination.transform.position);
 
             if (distance > 4){
                     anim.SetBool("walk", true);

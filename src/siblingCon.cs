@@ -30,7 +30,7 @@ public class siblingCon : MonoBehaviour
             //  with distance var between sibling and spot[0]
             if (started == true){
                 destination = stops[spot];
-                distance = Vector3.Distance(transform.position, (destination).transform.position);
+                distance = Vector3.Distance(transform.position, destination.transform.position);
                 sibling.SetDestination(destination.transform.position);
             }
         }
@@ -55,12 +55,12 @@ public class siblingCon : MonoBehaviour
             
             if (started == true && start == true){
                 destination = stops[spot];
-                distance = Vector3.Distance(transform.position, (destination).transform.position);
+                distance = Vector3.Distance(transform.position, destination.transform.position);
                 sibling.SetDestination(destination.transform.position);
                 started = false;
         }
             
-        distance = Vector3.Distance(transform.position, (destination).transform.position);
+        distance = Vector3.Distance(transform.position, destination.transform.position);
 
             if (spot < 4){
                     anim.SetBool("walk", true);
@@ -96,7 +96,7 @@ public class siblingCon : MonoBehaviour
 
         // forest siblings follwing player after game starts in forest scene
         if(SceneManager.GetActiveScene().name == "forest" && found == true){
-            distance = Vector3.Distance(transform.position, (destination).transform.position);
+            distance = Vector3.Distance(transform.position, destination.transform.position);
             if(distance > 3){
                 sibling.SetDestination(destination.transform.position);
                 anim.SetBool("holdWalk", true);
